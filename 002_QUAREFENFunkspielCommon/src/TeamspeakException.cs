@@ -1,0 +1,17 @@
+using System;
+using System.Security;
+
+namespace QUAREFEN.Funkspiel.Common
+{
+	/// <summary>
+	/// The exception that is thrown when a Teamspeak operation failed.
+	/// </summary>
+	public class TeamspeakException : Exception
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="TeamspeakException" /> class.
+		/// </summary>
+		public TeamspeakException()
+		{ }
+	}
+}
