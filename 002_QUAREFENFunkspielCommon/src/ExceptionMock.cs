@@ -51,7 +51,7 @@ namespace QUAREFEN.Funkspiel.Common
 		/// </summary>
 		/// <param name="ex">The exception.</param>
 		/// <param name="source">The source.</param>
-		public ExceptionMock(Exception ex, string source)
+		public ExceptionMock(Exception ex, string source = null)
 		{
 			if (ex == null)
 			{

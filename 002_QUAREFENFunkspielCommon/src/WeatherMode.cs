@@ -18,6 +18,11 @@ namespace QUAREFEN.Funkspiel.Common
         /// <summary>
         /// Custom weather mode.
         /// </summary>
-        Custom
+        Custom,
+
+        /// <summary>
+        /// Returned when the server call fails.
+        /// </summary>
+        Train
     }
 }

@@ -23,13 +23,13 @@ namespace QUAREFEN.Funkspiel.Client.Services
 
                 switch (result)
                 {
-                    case ActivationResult.None:
+                    case ActivationResult.Active:
                         return ServiceError.None;
 
                     case ActivationResult.OtherServer:
                         return ServiceError.OtherServer;
 
-                    case ActivationResult.ServerDectivated:
+                    case ActivationResult.Inactive:
                         return ServiceError.ServerDeactivated;
 
                     case ActivationResult.Overdue:

@@ -1,10 +1,7 @@
-using QUAREFEN.Generics.Extensions;
-using QUAREFEN.Generics.Logging;
 using QUAREFEN.Workspace;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using QUAREFEN.Generics;
 using System.ServiceModel;
 using System.Threading;
 using System.ComponentModel;

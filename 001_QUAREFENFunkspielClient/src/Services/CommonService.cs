@@ -221,8 +221,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
                         {
                             switch (commonService.Authentication.Type)
                             {
-                                case AuthenticationResultType.InvalidUser:
-                                case AuthenticationResultType.InvalidPassword:
+                                case AuthenticationResultType.Failed:
                                     this.IsInvalidUser = true;
                                     break;
 

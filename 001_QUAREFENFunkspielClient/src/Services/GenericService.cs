@@ -5,7 +5,6 @@ using System.Threading;
 
 using QUAREFEN.Core;
 using QUAREFEN.Funkspiel.Common;
-using QUAREFEN.Funkspiel.Common.Extensions;
 using QUAREFEN.Repository;
 
 using RepositoryItem = QUAREFEN.Repository.RepositoryItem;

@@ -13,7 +13,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
         {
             get
             {
-                return GenericServiceType.Weather;
+                return GenericServiceType.WeatherInfo;
             }
         }
 
