@@ -17,7 +17,7 @@ namespace FunkspielServer
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
     public class FunkspielService : IRemoteCommonService, IRemoteErrorService
     {
-        private IRemoteCommonCallback callback;
+        private SessionCallback callback;
 
         /// <summary>Logs the call and keeps the session's callback.</summary>
         private void Call(string line)
@@ -25,7 +25,7 @@ namespace FunkspielServer
             Program.Log(line);
             if (callback == null)
             {
-                callback = OperationContext.Current.GetCallbackChannel<IRemoteCommonCallback>();
+                callback = new SessionCallback(OperationContext.Current);
                 lock (Store.Mutex)
                 {
                     Store.Sessions.Add(callback);
@@ -366,7 +366,7 @@ namespace FunkspielServer
             Call("DownloadFiles " + lastUpdate.ToString("o"));
             DateTime since = lastUpdate == DateTime.MinValue ? lastUpdate : lastUpdate.ToUniversalTime();
             List<string> files = Directory.GetFiles(DataPath("files")).Where(file => File.GetLastWriteTimeUtc(file) > since).OrderBy(file => file).ToList();
-            IRemoteCommonCallback target = callback;
+            SessionCallback target = callback;
 
             // The files follow once the call has returned.
             Task.Factory.StartNew(() =>

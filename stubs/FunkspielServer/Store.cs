@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.ServiceModel;
 using QUAREFEN.Funkspiel.Common;
 
 namespace FunkspielServer
@@ -19,9 +18,9 @@ namespace FunkspielServer
         public static readonly Dictionary<GenericServiceType, int> LastIds = new Dictionary<GenericServiceType, int>();
 
         /// <summary>Callback of every session, and of those that registered for messages.</summary>
-        public static readonly List<IRemoteCommonCallback> Sessions = new List<IRemoteCommonCallback>();
+        public static readonly List<SessionCallback> Sessions = new List<SessionCallback>();
 
-        public static readonly List<IRemoteCommonCallback> Registered = new List<IRemoteCommonCallback>();
+        public static readonly List<SessionCallback> Registered = new List<SessionCallback>();
 
         public static readonly Dictionary<GenericServiceType, Type> RepositoryTypes = new Dictionary<GenericServiceType, Type>
         {
@@ -58,9 +57,9 @@ namespace FunkspielServer
         }
 
         /// <summary>Sends to each callback, dropping those whose session has ended.</summary>
-        public static void Send(List<IRemoteCommonCallback> callbacks, Action<IRemoteCommonCallback> send)
+        public static void Send(List<SessionCallback> callbacks, Action<SessionCallback> send)
         {
-            foreach (IRemoteCommonCallback callback in callbacks.ToList())
+            foreach (SessionCallback callback in callbacks.ToList())
             {
                 try
                 {
@@ -68,12 +67,12 @@ namespace FunkspielServer
                 }
                 catch (Exception ex)
                 {
-                    if (((ICommunicationObject)callback).State != CommunicationState.Opened)
+                    if (!callback.IsOpen)
                     {
                         Sessions.Remove(callback);
                         Registered.Remove(callback);
                     }
-                    Program.Log("callback failed: " + ex.GetType().Name);
+                    Program.Log("callback failed: " + ex.Message);
                 }
             }
         }

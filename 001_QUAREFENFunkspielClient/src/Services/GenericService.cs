@@ -146,6 +146,8 @@ namespace QUAREFEN.Funkspiel.Client.Services
       // again on every call.
       if (_Repository.Count == 0)
       {
+        // Reset here, so a caller that waits on WaitForListLoaded right after this call waits for the load.
+        waitForListLoaded.Reset();
         ExecuteSafeAsync(() =>
         {
           BeginGetList();

@@ -1,0 +1,108 @@
+// Stand-in server (see Program.cs): sends the callback operations of one session.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.Xml;
+using QUAREFEN.Funkspiel.Common;
+
+namespace FunkspielServer
+{
+    /// <summary>
+    /// Mono's callback proxy for a callback contract made of several base contracts knows only the
+    /// first one's operations, under a wrong action. This sends each callback as a message of its
+    /// own, with the action and parameters the service contract describes, on the session's channel.
+    /// </summary>
+    public class SessionCallback : IRemoteCommonCallback
+    {
+        private readonly IDuplexSessionChannel channel;
+        private readonly ContractDescription contract;
+        private readonly MessageVersion version;
+
+        public SessionCallback(OperationContext context)
+        {
+            // The context's channel is a proxy; the transport channel is found behind its runtime channel.
+            object current = RemotingServices.IsTransparentProxy(context.Channel) ? RemotingServices.GetRealProxy(context.Channel) : (object)context.Channel;
+            while (channel == null && current != null)
+            {
+                channel = current as IDuplexSessionChannel;
+                FieldInfo field = null;
+                for (Type type = current.GetType(); field == null && type != null; type = type.BaseType)
+                {
+                    field = type.GetField("channel", BindingFlags.Instance | BindingFlags.NonPublic);
+                }
+                current = field == null ? null : field.GetValue(current);
+            }
+            contract = context.Host.Description.Endpoints.First(endpoint => endpoint.Contract.ContractType == typeof(IRemoteCommonService)).Contract;
+            version = context.IncomingMessageVersion;
+        }
+
+        public bool IsOpen
+        {
+            get { return channel != null && channel.State == CommunicationState.Opened; }
+        }
+
+        private void Send(string operationName, params object[] parameters)
+        {
+            OperationDescription operation = contract.Operations.Find(operationName);
+            MessageDescription description = operation.Messages[0];
+            List<Type> knownTypes = contract.Operations.SelectMany(item => item.KnownTypes).Distinct().ToList();
+            channel.Send(Message.CreateMessage(version, description.Action, new ParametersWriter(description, parameters, knownTypes)));
+        }
+
+        private class ParametersWriter : BodyWriter
+        {
+            private readonly MessageDescription description;
+            private readonly object[] parameters;
+            private readonly List<Type> knownTypes;
+
+            public ParametersWriter(MessageDescription description, object[] parameters, List<Type> knownTypes) : base(true)
+            {
+                this.description = description;
+                this.parameters = parameters;
+                this.knownTypes = knownTypes;
+            }
+
+            protected override void OnWriteBodyContents(XmlDictionaryWriter writer)
+            {
+                writer.WriteStartElement(description.Body.WrapperName, description.Body.WrapperNamespace);
+                for (int i = 0; i < parameters.Length; i++)
+                {
+                    MessagePartDescription part = description.Body.Parts[i];
+                    new DataContractSerializer(part.Type, part.Name, part.Namespace, knownTypes).WriteObject(writer, parameters[i]);
+                }
+                writer.WriteEndElement();
+            }
+        }
+
+        public void OnCollectionChanged(CollectionChangedInfo info, GenericServiceType type)
+        {
+            Send("OnCollectionChanged", info, type);
+        }
+
+        public void Inform(string message)
+        {
+            Send("Inform", message);
+        }
+
+        public void PartSuccessfull(byte[] part, int partNumber)
+        {
+            Send("PartSuccessfull", part, partNumber);
+        }
+
+        public void Part(byte[] part)
+        {
+            Send("Part", part);
+        }
+
+        public void Finished(string fileName, bool isLastFile)
+        {
+            Send("Finished", fileName, isLastFile);
+        }
+    }
+}

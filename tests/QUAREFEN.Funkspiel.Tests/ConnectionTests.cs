@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.ServiceModel;
+using QUAREFEN.Funkspiel.Client.Configuration;
+using QUAREFEN.Funkspiel.Client.Services;
+using QUAREFEN.Gateway.Service;
+using Xunit;
+
+namespace QUAREFEN.Funkspiel.Tests
+{
+    /// <summary>
+    /// Finding the server, connecting, activation, login and news, as an application does at its start.
+    /// </summary>
+    [Collection("Server")]
+    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.ByNameOrderer", "QUAREFEN.Funkspiel.Tests")]
+    public class ConnectionTests
+    {
+        private readonly ServerFixture fixture;
+
+        public ConnectionTests(ServerFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void J01_GatewayFindsTheExercisesServer()
+        {
+            var gateways = ServiceFactory.Get<GatewayService>();
+
+            Assert.Equal($"net.tcp://127.0.0.1:{fixture.TcpPort}/", gateways.Get(fixture.FunkspielId).ForwardTo);
+            Assert.Equal("Failure", gateways.Get(Guid.NewGuid()).Name);
+            Assert.True(Assert.Single(gateways.GetAll()).IsOnline);
+        }
+
+        [Fact]
+        public void J02_ServerConfigurationIsRead()
+        {
+            Assert.Equal(fixture.FunkspielId, ServerConfiguration.FunkspielId);
+            Assert.Equal("Funkspiel Musterstadt", ServerConfiguration.FunkspielName);
+            Assert.Equal("net.tcp://127.0.0.1:8090/", ServerConfiguration.GetServerUri("Funkspiel"));
+            Assert.Equal(string.Empty, ServerConfiguration.GetServerUri("Unbekannt"));
+        }
+
+        [Fact]
+        public void J03a_UnknownUserOnConnectIsInvalid()
+        {
+            var common = ServiceFactory.Get<CommonService>();
+
+            // The flag is set when the channel is opened and the stored credentials sent again.
+            Assert.Equal(ServiceError.None, fixture.Login("niemand"));
+            ((IClientChannel)common.RemoteService).Close();
+            Assert.Equal(ServiceError.None, fixture.Login("niemand"));
+            Assert.True(ServerFixture.Until(() => common.IsInvalidUser));
+            Assert.Equal(Common.AuthenticationResultType.Failed, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+        }
+
+        [Fact]
+        public void J03b_LoginGoesOnlineAndReconnectsAfterTheChannelCloses()
+        {
+            var common = ServiceFactory.Get<CommonService>();
+
+            Assert.Equal(ServiceError.None, fixture.Login());
+            Assert.Equal(Common.AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+            Assert.False(ServiceFactory.Get<AuthenticationService>().Authentication.IsPremium);
+            Assert.True(common.IsOnline);
+
+            ((IClientChannel)common.RemoteService).Close();
+            Assert.False(common.IsOnline);
+            Assert.True(ServerFixture.Until(() => common.IsOnline));
+            Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
+        }
+
+        [Fact]
+        public void J03c_OlderClientVersionIsOldVersion()
+        {
+            var common = ServiceFactory.Get<CommonService>();
+            string version = Path.Combine(fixture.DataFolder, "update", "version.xml");
+            string current = File.ReadAllText(version);
+            File.WriteAllText(version, current.Replace("2026-12-01", "2027-01-01"));
+            try
+            {
+                ((IClientChannel)common.RemoteService).Close();
+                fixture.Login();
+                Assert.True(ServerFixture.Until(() => common.IsOldVersion));
+                Assert.Equal(Common.AuthenticationResultType.OldVersion, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+            }
+            finally
+            {
+                File.WriteAllText(version, current);
+            }
+            Assert.Equal(ServiceError.None, fixture.Login());
+            Assert.Equal(Common.AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+        }
+
+        [Fact]
+        public void J04_ActivationIsRefusedByTheLicenceServer()
+        {
+            Assert.Equal(ServiceError.ServerDeactivated, ServiceFactory.Get<ActivationService>().CheckActivation());
+            Assert.Null(ServiceFactory.Get<ActivationService>());
+        }
+
+        [Fact]
+        public void J05_LoginWithoutAnEarlierLoginIsNoLogin()
+        {
+            var authentication = (AuthenticationService)Activator.CreateInstance(typeof(AuthenticationService));
+            Assert.Equal(ServiceError.NoLogin, authentication.Login());
+        }
+
+        [Fact]
+        public void J15_NewsAreLoadedAndMissingNewsGiveNoNews()
+        {
+            var common = ServiceFactory.Get<CommonService>();
+            File.Delete(Path.Combine(fixture.DataFolder, "news", "shortnews.txt"));
+
+            Assert.Equal("Neue Version: Schleifen lassen sich jetzt sortieren.", common.LoadNewsAsync().Result);
+            Assert.Equal("Es existieren keine zugriffsberechtigten Newsmeldungen.", common.LoadShortNewsAsync().Result);
+        }
+    }
+}
