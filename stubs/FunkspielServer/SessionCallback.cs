@@ -38,6 +38,8 @@ namespace FunkspielServer
                 }
                 current = field == null ? null : field.GetValue(current);
             }
+            // Mono accepts no further connection while a dropped session's channel is still listed: end it.
+            channel.Faulted += (sender, e) => channel.Abort();
             contract = context.Host.Description.Endpoints.First(endpoint => endpoint.Contract.ContractType == typeof(IRemoteCommonService)).Contract;
             version = context.IncomingMessageVersion;
         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.ServiceModel;
 using QUAREFEN.Funkspiel.Client.Configuration;
 using QUAREFEN.Funkspiel.Client.Services;
+using QUAREFEN.Funkspiel.Common;
 using QUAREFEN.Gateway.Service;
 using Xunit;
 
@@ -48,10 +49,10 @@ namespace QUAREFEN.Funkspiel.Tests
 
             // The flag is set when the channel is opened and the stored credentials sent again.
             Assert.Equal(ServiceError.None, fixture.Login("niemand"));
-            ((IClientChannel)common.RemoteService).Close();
+            ConnectionHelper.CloseChannel(common.RemoteService);
             Assert.Equal(ServiceError.None, fixture.Login("niemand"));
             Assert.True(ServerFixture.Until(() => common.IsInvalidUser));
-            Assert.Equal(Common.AuthenticationResultType.Failed, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+            Assert.Equal(AuthenticationResultType.Failed, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
         }
 
         [Fact]
@@ -60,11 +61,11 @@ namespace QUAREFEN.Funkspiel.Tests
             var common = ServiceFactory.Get<CommonService>();
 
             Assert.Equal(ServiceError.None, fixture.Login());
-            Assert.Equal(Common.AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+            Assert.Equal(AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
             Assert.False(ServiceFactory.Get<AuthenticationService>().Authentication.IsPremium);
             Assert.True(common.IsOnline);
 
-            ((IClientChannel)common.RemoteService).Close();
+            ConnectionHelper.CloseChannel(common.RemoteService);
             Assert.False(common.IsOnline);
             Assert.True(ServerFixture.Until(() => common.IsOnline));
             Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
@@ -79,17 +80,17 @@ namespace QUAREFEN.Funkspiel.Tests
             File.WriteAllText(version, current.Replace("2026-12-01", "2027-01-01"));
             try
             {
-                ((IClientChannel)common.RemoteService).Close();
+                ConnectionHelper.CloseChannel(common.RemoteService);
                 fixture.Login();
                 Assert.True(ServerFixture.Until(() => common.IsOldVersion));
-                Assert.Equal(Common.AuthenticationResultType.OldVersion, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+                Assert.Equal(AuthenticationResultType.OldVersion, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
             }
             finally
             {
                 File.WriteAllText(version, current);
             }
             Assert.Equal(ServiceError.None, fixture.Login());
-            Assert.Equal(Common.AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
+            Assert.Equal(AuthenticationResultType.Success, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
         }
 
         [Fact]

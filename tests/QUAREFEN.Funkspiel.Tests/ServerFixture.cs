@@ -67,6 +67,12 @@ namespace QUAREFEN.Funkspiel.Tests
             return Until(() => { lock (output) return output.Any(match); }, milliseconds);
         }
 
+        /// <summary>Counts the lines the server printed that match.</summary>
+        public int Count(Func<string, bool> match)
+        {
+            lock (output) return output.Count(match);
+        }
+
         public static bool Until(Func<bool> condition, int milliseconds = 10000)
         {
             var watch = Stopwatch.StartNew();
