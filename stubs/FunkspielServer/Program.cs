@@ -64,6 +64,8 @@ namespace FunkspielServer
                     operation.Behaviors.Add(new KnownTypesBehavior(operation));
                 }
             }
+            // Mono's default throttle (ten sessions) would stop accepting clients that reconnect often.
+            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentCalls = 1000, MaxConcurrentSessions = 1000, MaxConcurrentInstances = 1000 });
             host.Open();
 
             var listener = new TcpListener(IPAddress.Loopback, httpPort);
