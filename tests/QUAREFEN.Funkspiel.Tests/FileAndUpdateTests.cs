@@ -25,8 +25,7 @@ namespace QUAREFEN.Funkspiel.Tests
         public FileAndUpdateTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-            if (ServiceFactory.Get<AuthenticationService>().Authentication?.Type != AuthenticationResultType.Success)
-                Assert.Equal(ServiceError.None, fixture.Login());
+            fixture.EnsureLoggedIn();
         }
 
         [Fact]

@@ -22,8 +22,7 @@ namespace QUAREFEN.Funkspiel.Tests
         public ListTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-            if (ServiceFactory.Get<AuthenticationService>().Authentication?.Type != AuthenticationResultType.Success)
-                Assert.Equal(ServiceError.None, fixture.Login());
+            fixture.EnsureLoggedIn();
         }
 
         private static TRepository Load<TModel, TRepository>(GenericService<TModel, TRepository> service, bool reload = false)

@@ -91,6 +91,13 @@ namespace QUAREFEN.Funkspiel.Tests
             return ServiceFactory.Get<AuthenticationService>().Login(new User { Name = name });
         }
 
+        /// <summary>Logs in again where an earlier test left no successful login.</summary>
+        public void EnsureLoggedIn()
+        {
+            if (ServiceFactory.Get<AuthenticationService>().Authentication?.Type != AuthenticationResultType.Success)
+                Assert.Equal(ServiceError.None, Login());
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

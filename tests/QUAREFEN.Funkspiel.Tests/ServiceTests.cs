@@ -20,8 +20,7 @@ namespace QUAREFEN.Funkspiel.Tests
         public ServiceTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-            if (ServiceFactory.Get<AuthenticationService>().Authentication?.Type != AuthenticationResultType.Success)
-                Assert.Equal(ServiceError.None, fixture.Login());
+            fixture.EnsureLoggedIn();
         }
 
         [Fact]
