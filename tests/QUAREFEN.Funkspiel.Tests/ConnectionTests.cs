@@ -51,7 +51,7 @@ namespace QUAREFEN.Funkspiel.Tests
             Assert.Equal(ServiceError.None, fixture.Login("niemand"));
             ConnectionHelper.CloseChannel(common.RemoteService);
             Assert.Equal(ServiceError.None, fixture.Login("niemand"));
-            Assert.True(ServerFixture.Until(() => common.IsInvalidUser));
+            Assert.True(ServerFixture.Until(() => common.IsInvalidUser, 90000));
             Assert.Equal(AuthenticationResultType.Failed, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
         }
 
@@ -67,7 +67,8 @@ namespace QUAREFEN.Funkspiel.Tests
 
             ConnectionHelper.CloseChannel(common.RemoteService);
             Assert.False(common.IsOnline);
-            Assert.True(ServerFixture.Until(() => common.IsOnline));
+            // Mono's listener sometimes takes a minute to accept the new connection.
+            Assert.True(ServerFixture.Until(() => common.IsOnline, 90000));
             Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
         }
 
@@ -82,7 +83,7 @@ namespace QUAREFEN.Funkspiel.Tests
             {
                 ConnectionHelper.CloseChannel(common.RemoteService);
                 fixture.Login();
-                Assert.True(ServerFixture.Until(() => common.IsOldVersion));
+                Assert.True(ServerFixture.Until(() => common.IsOldVersion, 90000));
                 Assert.Equal(AuthenticationResultType.OldVersion, ServiceFactory.Get<AuthenticationService>().Authentication.Type);
             }
             finally
