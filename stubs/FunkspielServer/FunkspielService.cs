@@ -19,6 +19,8 @@ namespace FunkspielServer
     {
         private SessionCallback callback;
 
+        private object transport;
+
         /// <summary>Logs the call and keeps the session's callback.</summary>
         private void Call(string line)
         {
@@ -394,6 +396,10 @@ namespace FunkspielServer
 
         public void Send(ExceptionMock exm, Guid id, string userName)
         {
+            if (transport == null)
+            {
+                transport = SessionCallback.Transport(OperationContext.Current);
+            }
             Program.Log("ErrorService.Send " + id + " " + userName + ": " + (exm == null ? null : exm.ToString().Replace("\r", string.Empty).Replace("\n", " | ")));
         }
     }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Serialization;
@@ -26,7 +27,19 @@ namespace FunkspielServer
 
         public SessionCallback(OperationContext context)
         {
-            // The context's channel is a proxy; the transport channel is found behind its runtime channel.
+            channel = Transport(context);
+            contract = context.Host.Description.Endpoints.First(endpoint => endpoint.Contract.ContractType == typeof(IRemoteCommonService)).Contract;
+            version = context.IncomingMessageVersion;
+        }
+
+        /// <summary>
+        /// Finds the session's transport channel behind the context's proxy and ends it with its session:
+        /// Mono accepts no further connection while a dropped session's channel is still listed, nor does it
+        /// read a new session on the connection of an ended one, which a client may take from its pool.
+        /// </summary>
+        public static IDuplexSessionChannel Transport(OperationContext context)
+        {
+            IDuplexSessionChannel channel = null;
             object current = RemotingServices.IsTransparentProxy(context.Channel) ? RemotingServices.GetRealProxy(context.Channel) : (object)context.Channel;
             while (channel == null && current != null)
             {
@@ -38,10 +51,13 @@ namespace FunkspielServer
                 }
                 current = field == null ? null : field.GetValue(current);
             }
-            // Mono accepts no further connection while a dropped session's channel is still listed: end it.
+            if (channel == null)
+            {
+                return null;
+            }
             channel.Faulted += (sender, e) => channel.Abort();
-            contract = context.Host.Description.Endpoints.First(endpoint => endpoint.Contract.ContractType == typeof(IRemoteCommonService)).Contract;
-            version = context.IncomingMessageVersion;
+            channel.Closed += (sender, e) => ((TcpClient)channel.GetType().GetProperty("TcpClient", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(channel, null)).Close();
+            return channel;
         }
 
         public bool IsOpen
