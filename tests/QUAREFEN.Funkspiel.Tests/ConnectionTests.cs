@@ -65,10 +65,11 @@ namespace QUAREFEN.Funkspiel.Tests
             Assert.False(ServiceFactory.Get<AuthenticationService>().Authentication.IsPremium);
             Assert.True(common.IsOnline);
 
+            bool wentOffline = false;
+            common.PropertyChanged += (sender, e) => wentOffline |= e.PropertyName == "IsOnline" && !common.IsOnline;
             ConnectionHelper.CloseChannel(common.RemoteService);
-            Assert.False(common.IsOnline);
             // Mono's listener sometimes takes a minute to accept the new connection.
-            Assert.True(ServerFixture.Until(() => common.IsOnline, 90000));
+            Assert.True(ServerFixture.Until(() => wentOffline && common.IsOnline, 90000));
             Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
         }
 
