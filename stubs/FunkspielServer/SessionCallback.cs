@@ -24,12 +24,14 @@ namespace FunkspielServer
         private readonly IDuplexSessionChannel channel;
         private readonly ContractDescription contract;
         private readonly MessageVersion version;
+        private readonly List<Type> knownTypes;
 
         public SessionCallback(OperationContext context)
         {
             channel = Transport(context);
             contract = context.Host.Description.Endpoints.First(endpoint => endpoint.Contract.ContractType == typeof(IRemoteCommonService)).Contract;
             version = context.IncomingMessageVersion;
+            knownTypes = contract.Operations.SelectMany(item => item.KnownTypes).Distinct().ToList();
         }
 
         /// <summary>
@@ -69,7 +71,6 @@ namespace FunkspielServer
         {
             OperationDescription operation = contract.Operations.Find(operationName);
             MessageDescription description = operation.Messages[0];
-            List<Type> knownTypes = contract.Operations.SelectMany(item => item.KnownTypes).Distinct().ToList();
             channel.Send(Message.CreateMessage(version, description.Action, new ParametersWriter(description, parameters, knownTypes)));
         }
 
