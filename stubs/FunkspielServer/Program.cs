@@ -6,8 +6,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Text;
 using System.Threading;
@@ -67,6 +69,9 @@ namespace FunkspielServer
             // Mono's default throttle (ten sessions) would stop accepting clients that reconnect often.
             host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentCalls = 1000, MaxConcurrentSessions = 1000, MaxConcurrentInstances = 1000 });
             host.Open();
+            object channelListener = host.ChannelDispatchers[0].Listener;
+            channelListener = Field(channelListener, "inner_listener") ?? channelListener;
+            channelListener.GetType().GetField("accepted_channels", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(channelListener, new NoChannels());
 
             var listener = new TcpListener(IPAddress.Loopback, httpPort);
             listener.Start();
@@ -102,6 +107,25 @@ namespace FunkspielServer
             public override XmlObjectSerializer CreateSerializer(Type type, XmlDictionaryString name, XmlDictionaryString ns, IList<Type> knownTypes)
             {
                 return new DataContractSerializer(type, name, ns, knownTypes.Concat(operation.KnownTypes));
+            }
+        }
+
+        private static object Field(object target, string name)
+        {
+            FieldInfo field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            return field == null ? null : field.GetValue(target);
+        }
+
+        /// <summary>
+        /// Mono's net.tcp listener walks its list of accepted channels on each accept, unlocked, while
+        /// ending sessions take their channels out of it. When the two meet, the accept throws and drops
+        /// the connection it took, and that client waits out its open timeout. The list serves only that
+        /// walk, so the stand-in keeps it empty.
+        /// </summary>
+        private class NoChannels : SynchronizedCollection<IDuplexSessionChannel>
+        {
+            protected override void InsertItem(int index, IDuplexSessionChannel item)
+            {
             }
         }
 

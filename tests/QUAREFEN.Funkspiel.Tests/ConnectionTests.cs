@@ -65,11 +65,10 @@ namespace QUAREFEN.Funkspiel.Tests
             Assert.False(ServiceFactory.Get<AuthenticationService>().Authentication.IsPremium);
             Assert.True(common.IsOnline);
 
-            bool wentOffline = false;
-            common.PropertyChanged += (sender, e) => wentOffline |= e.PropertyName == "IsOnline" && !common.IsOnline;
+            // The close handler or, when it closes during a ping, the ping timer logs in again.
+            int logins = fixture.Count(line => line.StartsWith("Login anna"));
             ConnectionHelper.CloseChannel(common.RemoteService);
-            // Mono's listener sometimes takes a minute to accept the new connection.
-            Assert.True(ServerFixture.Until(() => wentOffline && common.IsOnline, 90000));
+            Assert.True(ServerFixture.Until(() => fixture.Count(line => line.StartsWith("Login anna")) > logins && common.IsOnline, 30000));
             Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
         }
 
