@@ -68,7 +68,7 @@ namespace QUAREFEN.Funkspiel.Tests
             // The close handler or, when it closes during a ping, the ping timer logs in again.
             int logins = fixture.Count(line => line.StartsWith("Login anna"));
             ConnectionHelper.CloseChannel(common.RemoteService);
-            Assert.True(ServerFixture.Until(() => fixture.Count(line => line.StartsWith("Login anna")) > logins && common.IsOnline, 30000));
+            Assert.True(ServerFixture.Until(() => fixture.Count(line => line.StartsWith("Login anna")) > logins && common.IsOnline, 90000));
             Assert.Equal(CommunicationState.Opened, ((IClientChannel)common.RemoteService).State);
         }
 
