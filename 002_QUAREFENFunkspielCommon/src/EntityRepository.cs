@@ -71,7 +71,8 @@ namespace QUAREFEN.Funkspiel.Common
 			if (item.Id <= 0)
 				item.Id = GenerateNewId();
 			else
-				this.lastId = Math.Max(lastId, item.Id);
+				lock (this.idMutex)
+					this.lastId = Math.Max(lastId, item.Id);
 			
 			return base.InsertItem(index, item);
 		}

@@ -172,7 +172,8 @@ namespace QUAREFEN.Funkspiel.Common
 		/// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode() ^ "Group".GetHashCode();
+			// Groups are equal by their id or by their name alone, so neither may go into the hash code.
+			return "Group".GetHashCode();
 		}
 
 		#endregion Equals and HashCode

@@ -17,6 +17,7 @@ namespace QUAREFEN.Funkspiel.Common
 		/// </summary>
 		/// <param name="message">The message that describes the error.</param>
 		public TeamspeakBannedException(string message)
+			: base(message)
 		{
 			var regEx = new Regex(@"[^\d]*(?<seconds>\d*).*");
 			var match = regEx.Match(message);

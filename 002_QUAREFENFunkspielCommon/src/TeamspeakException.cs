@@ -13,5 +13,13 @@ namespace QUAREFEN.Funkspiel.Common
 		/// </summary>
 		public TeamspeakException()
 		{ }
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="TeamspeakException" /> class with the message of the error.
+		/// </summary>
+		/// <param name="message">The message that describes the error.</param>
+		public TeamspeakException(string message)
+			: base(message)
+		{ }
 	}
 }

@@ -38,6 +38,7 @@ namespace QUAREFEN.Funkspiel.Tests
             Assert.Equal(new[] { 1, 2, 3 }, new[] { groups[0].Position, groups[1].Position, added.Position });
             groups[0] = new Group("Ersatz");
             Assert.Equal(1, groups[0].Position);
+            Assert.Single(new HashSet<Group> { new Group(1, "Schleife 1"), new Group(2, "Schleife 1") });
 
             var keywords = new KeywordRepository();
             keywords.AddEmpty();
