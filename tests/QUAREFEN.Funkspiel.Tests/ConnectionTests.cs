@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
+using System.Text;
+using System.Threading;
 using QUAREFEN.Funkspiel.Client.Configuration;
 using QUAREFEN.Funkspiel.Client.Services;
 using QUAREFEN.Funkspiel.Common;
@@ -31,6 +35,22 @@ namespace QUAREFEN.Funkspiel.Tests
             Assert.Equal($"net.tcp://127.0.0.1:{fixture.TcpPort}/", gateways.Get(fixture.FunkspielId).ForwardTo);
             Assert.Equal("Failure", gateways.Get(Guid.NewGuid()).Name);
             Assert.True(Assert.Single(gateways.GetAll()).IsOnline);
+
+            // The first gateway server unreachable, answering nothing, or with an element unknown here: the next one is asked.
+            IWebProxy stub = WebRequest.DefaultWebProxy;
+            try
+            {
+                foreach (string answer in new[] { null, string.Empty, "<Gateway><Name>Alt</Name><Region>Süd</Region></Gateway>" })
+                {
+                    WebRequest.DefaultWebProxy = new FirstGatewayProxy(stub, answer);
+                    Assert.Equal($"net.tcp://127.0.0.1:{fixture.TcpPort}/", gateways.Get(fixture.FunkspielId).ForwardTo);
+                    Assert.True(Assert.Single(new GatewayService().GetAll()).IsOnline);
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = stub;
+            }
         }
 
         [Fact]
@@ -116,6 +136,55 @@ namespace QUAREFEN.Funkspiel.Tests
 
             Assert.Equal("Neue Version: Schleifen lassen sich jetzt sortieren.", common.LoadNewsAsync().Result);
             Assert.Equal("Es existieren keine zugriffsberechtigten Newsmeldungen.", common.LoadShortNewsAsync().Result);
+        }
+
+        /// <summary>
+        /// Sends the first gateway server's requests to a listener that answers each with the given text,
+        /// or to a closed port when there is none, and all others to the stand-in.
+        /// </summary>
+        private sealed class FirstGatewayProxy : IWebProxy
+        {
+            private readonly IWebProxy stub;
+            private readonly Uri first;
+
+            public FirstGatewayProxy(IWebProxy stub, string answer)
+            {
+                this.stub = stub;
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                first = new Uri("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                if (answer == null)
+                {
+                    listener.Stop();
+                    return;
+                }
+
+                byte[] content = Encoding.UTF8.GetBytes(answer);
+                byte[] response = Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Length: {content.Length}\r\nConnection: close\r\n\r\n");
+                new Thread(() =>
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        using (NetworkStream stream = client.GetStream())
+                        {
+                            var reader = new StreamReader(stream, Encoding.ASCII);
+                            while (!string.IsNullOrEmpty(reader.ReadLine()))
+                            {
+                            }
+
+                            stream.Write(response, 0, response.Length);
+                            stream.Write(content, 0, content.Length);
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public ICredentials Credentials { get; set; }
+
+            public Uri GetProxy(Uri destination) => destination.Host == "gateway-one.example" ? first : stub.GetProxy(destination);
+
+            public bool IsBypassed(Uri host) => false;
         }
     }
 }

@@ -47,6 +47,7 @@ namespace QUAREFEN.Gateway.Service.DataProvider
         if (gatewayOverview == null)
         {
           LastError = new Exception("Es wurde kein Gateway gefunden");
+          return null;
         }
         else
         {
@@ -74,25 +75,23 @@ namespace QUAREFEN.Gateway.Service.DataProvider
     {
       LastError = null;
 
-      try
+      foreach (var loadingUri in GatewayServer)
       {
-        foreach (var loadingUri in GatewayServer)
+        try
         {
           var gateway = ReadGateway(Load(loadingUri + "?action=get2&id=" + id).DocumentElement);
 
           if (gateway != null)
             return gateway;
         }
-      }
-      catch (WebException exception)
-      {
-        LastError = exception;
-        return null;
-      }
-      catch (XmlException exception)
-      {
-        LastError = exception;
-        return null;
+        catch (WebException exception)
+        {
+          LastError = exception;
+        }
+        catch (XmlException exception)
+        {
+          LastError = exception;
+        }
       }
 
       return null;
@@ -155,7 +154,7 @@ namespace QUAREFEN.Gateway.Service.DataProvider
 
           case "#comment": break;
 
-          default: throw new ArgumentOutOfRangeException();
+          default: throw new XmlException("Unbekanntes Element " + childNode.Name);
         }
       }
 
