@@ -91,17 +91,21 @@ namespace QUAREFEN.Funkspiel.Client.Services
             // Only the last caught exception is reported.
             if (sendReport && exception != null)
             {
-                if (LastErrorReport.ContainsKey(exception.GetType()))
+                // Calls failing on several threads at once check and note the time one after another.
+                lock (LastErrorReport)
                 {
-                    if ((DateTime.Now - LastErrorReport[exception.GetType()]).TotalSeconds < 60)
+                    if (LastErrorReport.ContainsKey(exception.GetType()))
                     {
-                        return false;
+                        if ((DateTime.Now - LastErrorReport[exception.GetType()]).TotalSeconds < 60)
+                        {
+                            return false;
+                        }
                     }
+
+                    ErrorService.Send(exception, true, null);
+
+                    LastErrorReport[exception.GetType()] = DateTime.Now;
                 }
-
-                ErrorService.Send(exception, true, null);
-
-                LastErrorReport[exception.GetType()] = DateTime.Now;
             }
 
             return false;

@@ -201,7 +201,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
                     else if (client.State != CommunicationState.Opened)
                     {
                         // A channel that is not open is dropped and its close handlers removed, so
-                        // the old channel no longer triggers reconnects.
+                        // the old channel no longer triggers reconnects; then it is aborted to free it.
                         this.ReleaseChannel();
                     }
 
@@ -297,6 +297,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
             {
                 client.Closed -= this.Service_Closed;
                 client.Faulted -= this.Service_Closed;
+                client.Abort();
             }
 
             this._NOTUSE_RemoteService = null;

@@ -18,13 +18,14 @@ namespace QUAREFEN.Funkspiel.Client.Services
         /// <returns></returns>
         public bool Send(Exception ex)
         {
+            IRemoteErrorService remoteErrorService = null;
             try
             {
                 AuthenticationService authenticationService = ServiceFactory.Get<AuthenticationService>();
 
-                // A new channel is created for each report and closed afterwards, so a report does
-                // not depend on the common connection.
-                IRemoteErrorService remoteErrorService = this.factory.CreateChannel();
+                // A new channel is created for each report and closed afterwards, even when the
+                // report fails, so a report does not depend on the common connection.
+                remoteErrorService = this.factory.CreateChannel();
 
                 ExceptionMock mock = new ExceptionMock(ex);
                 // Errors that occur before a login are reported under a fixed placeholder instead
@@ -38,8 +39,6 @@ namespace QUAREFEN.Funkspiel.Client.Services
                     remoteErrorService.Send(mock, ServerConfiguration.FunkspielId, authenticationService.Authentication.User.Name);
                 }
 
-                ConnectionHelper.CloseChannel(remoteErrorService);
-
                 return true;
             }
             catch (System.ServiceModel.EndpointNotFoundException)
@@ -50,6 +49,10 @@ namespace QUAREFEN.Funkspiel.Client.Services
                 // Reporting failures other than an unreachable endpoint are shown locally without
                 // asking to send, so the report is not sent again in a loop.
                 UnhandledExceptionDialog.Show(e, false, false);
+            }
+            finally
+            {
+                ConnectionHelper.CloseChannel(remoteErrorService);
             }
 
             return false;

@@ -66,10 +66,12 @@ namespace QUAREFEN.Funkspiel.Client.Services
 
         public void Inform(string message)
         {
-            // The event is raised on the thread that delivered the server callback.
-            if (this.NewMessage != null)
+            // The event is raised on the thread that delivered the server callback, from a copy, so
+            // a handler removed meanwhile on another thread leaves no null behind.
+            EventHandler<QUAREFEN.Core.EventArgs<string>> newMessage = this.NewMessage;
+            if (newMessage != null)
             {
-                this.NewMessage(this, new QUAREFEN.Core.EventArgs<string>(message));
+                newMessage(this, new QUAREFEN.Core.EventArgs<string>(message));
             }
         }
     }

@@ -100,10 +100,14 @@ namespace QUAREFEN.Funkspiel.Client.Services
         {
           List<Tuple<string, long>> traceBuffer;
 
+          // The worker is cleared under both locks when it finds the queue empty, so a trace that
+          // is queued right after sees no worker and starts a new one.
+          lock (workerMutex)
           lock (traces)
           {
             if (traces.Count == 0)
             {
+              worker = null;
               return;
             }
 
@@ -119,11 +123,12 @@ namespace QUAREFEN.Funkspiel.Client.Services
           SubmitTraces(traceBuffer);
         }
       }
-      finally
+      catch
       {
-        // Clearing the worker lets the next SubmitTraceAsync start a fresh task. This happens both
-        // after a normal finish and after an exception.
+        // Clearing the worker lets the next SubmitTraceAsync start a fresh task after an
+        // exception too.
         worker = null;
+        throw;
       }
     }
 

@@ -302,8 +302,9 @@ namespace QUAREFEN.Funkspiel.Client.Services
         public void Part(byte[] part)
         {
             State = SynchronizerState.Synchronize;
-            // Every part adds 0.01, so 100 parts take Progress from 0 to 1.0.
-            Progress += 0.01;
+            // Every part adds 0.01, so 100 parts take Progress from 0 to 1.0; it starts again at
+            // each file's first part and stays at 1.0 for longer files.
+            Progress = Math.Min(1.0, (fileTempStream == null ? 0 : Progress) + 0.01);
             if (fileTempStream == null)
             {
                 fileTempStream = new MemoryStream();
