@@ -106,6 +106,7 @@ namespace QUAREFEN.UpdateSystem
 
         if (data == null)
         {
+          this.serverConnection.Close();
           this.RaiseChangeState(State.ErrorCheck, 0);
           return false;
         }
