@@ -91,7 +91,8 @@ namespace QUAREFEN.Funkspiel.Client.Services
             // Only the last caught exception is reported.
             if (sendReport && exception != null)
             {
-                // Calls failing on several threads at once check and note the time one after another.
+                // Calls failing on several threads at once check and note the time one after another;
+                // the report itself is sent outside the lock, so it holds up no other call.
                 lock (LastErrorReport)
                 {
                     if (LastErrorReport.ContainsKey(exception.GetType()))
@@ -102,10 +103,10 @@ namespace QUAREFEN.Funkspiel.Client.Services
                         }
                     }
 
-                    ErrorService.Send(exception, true, null);
-
                     LastErrorReport[exception.GetType()] = DateTime.Now;
                 }
+
+                ErrorService.Send(exception, true, null);
             }
 
             return false;
