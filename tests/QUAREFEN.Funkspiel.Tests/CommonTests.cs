@@ -16,7 +16,7 @@ namespace QUAREFEN.Funkspiel.Tests
     public class CommonTests
     {
         [Fact]
-        public void J18_ManagementNamesAreGeneratedFromTheLoopName()
+        public void ManagementNamesAreGeneratedFromTheLoopName()
         {
             Assert.Equal("muenchen-sued", ManagementObjectPropertiesGenerator.CreateShortname("Funkspiel - München   Süd."));
             Assert.Equal("grossstadt-oeste", ManagementObjectPropertiesGenerator.CreateShortname("Großstadt Öste"));
@@ -28,7 +28,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_AddEmptyTakesTheNextFreeNameAndGroupsArePositionedByIndex()
+        public void AddEmptyTakesTheNextFreeNameAndGroupsArePositionedByIndex()
         {
             var groups = new GroupRepository();
             groups.Add(new Group("Schleife 1"));
@@ -46,7 +46,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_FileTypesPathsAndSpaceFollowTheFiles()
+        public void FileTypesPathsAndSpaceFollowTheFiles()
         {
             Assert.Equal(FileType.Audio, new FileInfo("Sirene.MP3", DateTime.Now, 1).Type);
             Assert.Equal(FileType.Image, new FileInfo("Karte.jpeg", DateTime.Now, 1).Type);
@@ -72,7 +72,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_CollectionChangedInfoIsTakenFromTheEventArgs()
+        public void CollectionChangedInfoIsTakenFromTheEventArgs()
         {
             var user = new User { Id = 4 };
             var added = new CollectionChangedInfo(Guid.Empty, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, user, 2));
@@ -89,7 +89,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_CredentialsShowTheIdAndTenCharactersOfTheName()
+        public void CredentialsShowTheIdAndTenCharactersOfTheName()
         {
             var id = Guid.NewGuid();
             Assert.Equal(id + " anna      ", new Credentials(id, new User { Name = "Anna" }).ToString());
@@ -98,13 +98,13 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_BannedSecondsAreReadFromTheMessage()
+        public void BannedSecondsAreReadFromTheMessage()
         {
             Assert.Equal(600, new TeamspeakBannedException("you may retry in 600 seconds").Seconds);
         }
 
         [Fact]
-        public void J18_BillsAreReadInColumnOrderAndEqualByIdAndNumber()
+        public void BillsAreReadInColumnOrderAndEqualByIdAndNumber()
         {
             var id = new Guid("3f2a1b00-0000-0000-0000-000000000001");
             var table = new DataTable();
@@ -126,7 +126,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_ExceptionMockKeepsTheExceptionAndItsInnerOne()
+        public void ExceptionMockKeepsTheExceptionAndItsInnerOne()
         {
             Exception thrown;
             try
@@ -149,7 +149,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J18_DebugHelperAppendsTimeStampedLines()
+        public void DebugHelperAppendsTimeStampedLines()
         {
             int raised = 0;
             PropertyChangedEventHandler handler = (sender, e) => raised++;

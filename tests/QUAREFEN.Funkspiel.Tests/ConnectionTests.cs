@@ -17,7 +17,7 @@ namespace QUAREFEN.Funkspiel.Tests
     /// Finding the server, connecting, activation, login and news, as an application does at its start.
     /// </summary>
     [Collection("Server")]
-    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.ByNameOrderer", "QUAREFEN.Funkspiel.Tests")]
+    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.DeclarationOrderer", "QUAREFEN.Funkspiel.Tests")]
     public class ConnectionTests
     {
         private readonly ServerFixture fixture;
@@ -28,7 +28,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J01_GatewayFindsTheExercisesServer()
+        public void GatewayFindsTheExercisesServer()
         {
             var gateways = ServiceFactory.Get<GatewayService>();
 
@@ -54,7 +54,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J02_ServerConfigurationIsRead()
+        public void ServerConfigurationIsRead()
         {
             Assert.Equal(fixture.FunkspielId, ServerConfiguration.FunkspielId);
             Assert.Equal("Funkspiel Musterstadt", ServerConfiguration.FunkspielName);
@@ -63,7 +63,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J03a_UnknownUserOnConnectIsInvalid()
+        public void UnknownUserOnConnectIsInvalid()
         {
             var common = ServiceFactory.Get<CommonService>();
 
@@ -76,7 +76,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J03b_LoginGoesOnlineAndReconnectsAfterTheChannelCloses()
+        public void LoginGoesOnlineAndReconnectsAfterTheChannelCloses()
         {
             var common = ServiceFactory.Get<CommonService>();
 
@@ -93,7 +93,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J03c_OlderClientVersionIsOldVersion()
+        public void OlderClientVersionIsOldVersion()
         {
             var common = ServiceFactory.Get<CommonService>();
             string version = Path.Combine(fixture.DataFolder, "update", "version.xml");
@@ -115,21 +115,21 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J04_ActivationIsRefusedByTheLicenceServer()
+        public void ActivationIsRefusedByTheLicenceServer()
         {
             Assert.Equal(ServiceError.ServerDeactivated, ServiceFactory.Get<ActivationService>().CheckActivation());
             Assert.Null(ServiceFactory.Get<ActivationService>());
         }
 
         [Fact]
-        public void J05_LoginWithoutAnEarlierLoginIsNoLogin()
+        public void LoginWithoutAnEarlierLoginIsNoLogin()
         {
             var authentication = (AuthenticationService)Activator.CreateInstance(typeof(AuthenticationService));
             Assert.Equal(ServiceError.NoLogin, authentication.Login());
         }
 
         [Fact]
-        public void J15_NewsAreLoadedAndMissingNewsGiveNoNews()
+        public void NewsAreLoadedAndMissingNewsGiveNoNews()
         {
             var common = ServiceFactory.Get<CommonService>();
             File.Delete(Path.Combine(fixture.DataFolder, "news", "shortnews.txt"));

@@ -17,7 +17,7 @@ namespace QUAREFEN.Funkspiel.Tests
     /// Shared files, updates, error reports, call timings and the local settings file.
     /// </summary>
     [Collection("Server")]
-    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.ByNameOrderer", "QUAREFEN.Funkspiel.Tests")]
+    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.DeclarationOrderer", "QUAREFEN.Funkspiel.Tests")]
     public class FileAndUpdateTests
     {
         private readonly ServerFixture fixture;
@@ -29,7 +29,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J12_FilesAreListedUploadedAndSynchronized()
+        public void FilesAreListedUploadedAndSynchronized()
         {
             var synchronizer = ServiceFactory.Get<SynchronizerService>();
             File.Delete(QUAREFEN.Core.ConfigurationBase.ApplicationData + @"\files\update.config");
@@ -68,7 +68,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J13_UpdaterChecksDownloadsAndStartsTheUpdate()
+        public void UpdaterChecksDownloadsAndStartsTheUpdate()
         {
             UpdateService connection = ServiceFactory.Get<UpdateService>();
             var current = new Updater(connection, VersionFile("2026-12-01T00:00:00"));
@@ -99,7 +99,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J13b_StartUpdateRunsTheStepsAndAFailedDownloadIsErrorDownload()
+        public void StartUpdateRunsTheStepsAndAFailedDownloadIsErrorDownload()
         {
             UpdateService connection = (UpdateService)ServiceFactory.Services.OfType<CommonService>().Single().UpdateCallback;
             var updater = new Updater(connection, VersionFile("2026-01-01T00:00:00"));
@@ -123,7 +123,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J13c_AnUpdaterErrorGoesToTheLogger()
+        public void AnUpdaterErrorGoesToTheLogger()
         {
             var updater = new Updater(new UpdateService(), (VersionInfo)null) { Logger = ServiceFactory.Get<ErrorReportService>() };
             Assert.False(updater.IsNewUpdateAvailable());
@@ -131,7 +131,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J14_ErrorsAreReportedAndAnUnreachableErrorServiceGivesFalse()
+        public void ErrorsAreReportedAndAnUnreachableErrorServiceGivesFalse()
         {
             var errors = ServiceFactory.Get<ErrorReportService>();
             Assert.True(errors.Log(new InvalidOperationException("Protokoll voll")));
@@ -170,7 +170,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J14b_ExecuteSafeTriesThreeTimesAndReportsOnceAMinutePerType()
+        public void ExecuteSafeTriesThreeTimesAndReportsOnceAMinutePerType()
         {
             Probe.Forget();
             var probe = new Probe();
@@ -189,7 +189,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J16_TimingsOfTracedCallsReachTheServer()
+        public void TimingsOfTracedCallsReachTheServer()
         {
             ServiceFactory.Get<ConfigurationService>().Get(ConfigurationKey.MissionPrefix);
             Assert.True(fixture.WaitFor(line => line.StartsWith("SubmitTraces") && line.Contains("Get=")));
@@ -213,7 +213,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J17_SettingsAreSavedAndLoadedAndABrokenFileKeepsTheDefaults()
+        public void SettingsAreSavedAndLoadedAndABrokenFileKeepsTheDefaults()
         {
             string file = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"), "settings.config");
             var id = Guid.NewGuid();

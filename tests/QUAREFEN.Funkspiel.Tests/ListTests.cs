@@ -14,7 +14,7 @@ namespace QUAREFEN.Funkspiel.Tests
     /// The list services and the server's live changes, through ServiceFactory as an application uses them.
     /// </summary>
     [Collection("Server")]
-    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.ByNameOrderer", "QUAREFEN.Funkspiel.Tests")]
+    [TestCaseOrderer("QUAREFEN.Funkspiel.Tests.DeclarationOrderer", "QUAREFEN.Funkspiel.Tests")]
     public class ListTests
     {
         private readonly ServerFixture fixture;
@@ -47,7 +47,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J06_EachListIsLoadedSavedAndDeleted()
+        public void EachListIsLoadedSavedAndDeleted()
         {
             Assert.Equal(new[] { "anna", "ben", "carla" }, Load(ServiceFactory.Get<UserService>()).Select(user => user.Name).Take(3));
 
@@ -63,7 +63,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J06b_RepositorySaveSendsChangesAndRemovalsAndNothingWhenUnchanged()
+        public void RepositorySaveSendsChangesAndRemovalsAndNothingWhenUnchanged()
         {
             var service = ServiceFactory.Get<KeywordService>();
             KeywordRepository keywords = Load(service);
@@ -83,7 +83,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J06c_MissionsGetTheKeywordOfTheKeywordList()
+        public void MissionsGetTheKeywordOfTheKeywordList()
         {
             var keywords = ServiceFactory.Get<KeywordService>();
             Keyword keyword = Load(keywords).AddEmpty();
@@ -98,7 +98,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J06d_GroupMembersAreRefreshedAndRemovedMembersSent()
+        public void GroupMembersAreRefreshedAndRemovedMembersSent()
         {
             var users = Load(ServiceFactory.Get<UserService>());
             var service = ServiceFactory.Get<GroupService>();
@@ -126,7 +126,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J07_ChangesOfAnotherClientArriveAsCollectionChanged()
+        public void ChangesOfAnotherClientArriveAsCollectionChanged()
         {
             var service = ServiceFactory.Get<KeywordService>();
             KeywordRepository keywords = Load(service);
@@ -164,7 +164,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J07b_AddOfAHeldItemAndRemoveWithAnotherIdChangeNothingAndResetClears()
+        public void AddOfAHeldItemAndRemoveWithAnotherIdChangeNothingAndResetClears()
         {
             var service = ServiceFactory.Get<VehicleService>();
             VehicleRepository vehicles = Load(service);

@@ -123,13 +123,13 @@ namespace QUAREFEN.Funkspiel.Tests
     }
 
     /// <summary>
-    /// Runs a class's tests in the order of their names: ServiceFactory is one per process.
+    /// Runs a class's tests in the order they are written: ServiceFactory is one per process.
     /// </summary>
-    public class ByNameOrderer : ITestCaseOrderer
+    public class DeclarationOrderer : ITestCaseOrderer
     {
         public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
         {
-            return testCases.OrderBy(testCase => testCase.TestMethod.Method.Name, StringComparer.Ordinal);
+            return testCases.OrderBy(testCase => ((IReflectionMethodInfo)testCase.TestMethod.Method).MethodInfo.MetadataToken);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J08_SettingsAreKeptByKeyAndByNameAndNotificationsRunInOrder()
+        public void SettingsAreKeptByKeyAndByNameAndNotificationsRunInOrder()
         {
             var configuration = ServiceFactory.Get<ConfigurationService>();
             configuration.Set(ConfigurationKey.HomeCaption, "Leitstelle");
@@ -45,7 +45,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J09_AlertsComeBackAsNewMessagesAndEmptyOnesAreNotSent()
+        public void AlertsComeBackAsNewMessagesAndEmptyOnesAreNotSent()
         {
             var messages = ServiceFactory.Get<MessageService>();
             var received = new List<string>();
@@ -72,7 +72,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J10_WeatherModeAndLocalAreKeptOnTheServer()
+        public void WeatherModeAndLocalAreKeptOnTheServer()
         {
             var weather = ServiceFactory.Get<WeatherService>();
             weather.SetMode(WeatherMode.Local);
@@ -83,7 +83,7 @@ namespace QUAREFEN.Funkspiel.Tests
         }
 
         [Fact]
-        public void J11_ExportHandsTheWrittenFileNameToTheCallback()
+        public void ExportHandsTheWrittenFileNameToTheCallback()
         {
             string fileName = null;
             ServiceFactory.Get<WarningService>().Export("<p>Sturm</p>", new byte[] { 1, 2, 3 }, name => fileName = name);
