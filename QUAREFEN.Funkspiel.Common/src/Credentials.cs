@@ -101,14 +101,14 @@ namespace QUAREFEN.Funkspiel.Common
 
 		private void GenerateToString()
 		{
-			string UserName = string.Empty;
+			string userName = string.Empty;
 			if (this.User != null)
-				UserName = this.User.Name.ToLower();
+				userName = this.User.Name.ToLower();
 
-			UserName += "          "; // kaschieren :)
-			UserName = UserName.Substring(0, 10);
+			userName += "          "; // kaschieren :)
+			userName = userName.Substring(0, 10);
 
-			this.toString = Id.ToString() + " " + UserName;
+			this.toString = Id.ToString() + " " + userName;
 		}
 	}
 }

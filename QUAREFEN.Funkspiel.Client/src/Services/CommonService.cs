@@ -208,18 +208,18 @@ namespace QUAREFEN.Funkspiel.Client.Services
                     if (this._NOTUSE_RemoteService == null)
                     {
                         this._NOTUSE_RemoteService = new PerformanceClientFacade(this.factory.CreateChannel(new InstanceContext(this)));
-                        AuthenticationService commonService = ServiceFactory.Get<AuthenticationService>();
+                        AuthenticationService authenticationService = ServiceFactory.Get<AuthenticationService>();
 
                         // The ping comes before the login so an unreachable server throws here and
                         // the client goes offline.
                         this._NOTUSE_RemoteService.Ping();
                         // Login without arguments reuses the stored credentials and, on success,
                         // calls GoOnline, which reads the field assigned just above.
-                        commonService.Login();
+                        authenticationService.Login();
 
-                        if (commonService.Authentication != null)
+                        if (authenticationService.Authentication != null)
                         {
-                            switch (commonService.Authentication.Type)
+                            switch (authenticationService.Authentication.Type)
                             {
                                 case AuthenticationResultType.Failed:
                                     this.IsInvalidUser = true;
