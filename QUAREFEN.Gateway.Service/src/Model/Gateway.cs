@@ -11,7 +11,6 @@ namespace QUAREFEN.Gateway.Service.Model
       Name = name;
       Id = id;
       Status = status;
-      Name = name;
       Message = message;
       ForwardTo = forwardTo;
     }
