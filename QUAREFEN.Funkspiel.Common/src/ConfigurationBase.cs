@@ -75,7 +75,7 @@ namespace QUAREFEN.Funkspiel.Common
 
 					// Werte aktualisieren
 					UpdateObjectHelper.Update(this, configurationFile);
-				};
+				}
 			}
 			catch (XmlException)
 			{ }

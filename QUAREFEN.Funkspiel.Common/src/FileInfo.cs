@@ -122,7 +122,7 @@ namespace QUAREFEN.Funkspiel.Common
 
 			Name = fileInfo.Name;
 			LastWriteTime = fileInfo.LastWriteTime;
-			Size = (double)fileInfo.Length / 1024d;
+			Size = fileInfo.Length / 1024d;
 			Path = path;
 		}
 

@@ -18,7 +18,7 @@ namespace QUAREFEN.UpdateSystem
     {
       get
       {
-        return System.IO.Path.GetTempPath() + "brarizo-update.exe";
+        return Path.GetTempPath() + "brarizo-update.exe";
       }
     }
 

@@ -22,12 +22,12 @@ namespace QUAREFEN.Funkspiel.Client.Services
         public override void Initialize()
         {
             base.Initialize();
-            QUAREFEN.Funkspiel.Client.Services.CommonService commonService = ServiceFactory.Get<CommonService>();
+            CommonService commonService = ServiceFactory.Get<CommonService>();
             Gateway.Service.Model.Gateway gateway = ServiceFactory.Get<GatewayService>().Get(commonService.Id);
 
             // The error endpoint is built like the common service's endpoint, from the gateway
             // forward prefix for this funkspiel id.
-            this.factory = new System.ServiceModel.ChannelFactory<IRemoteErrorService>(QUAREFEN.Funkspiel.Common.ConnectionHelper.Binding, gateway.ForwardTo + "ErrorService");
+            this.factory = new System.ServiceModel.ChannelFactory<IRemoteErrorService>(ConnectionHelper.Binding, gateway.ForwardTo + "ErrorService");
         }
 
         /// <summary>

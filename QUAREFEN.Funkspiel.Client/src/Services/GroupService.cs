@@ -22,7 +22,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
         /// <value>
         /// The service.
         /// </value>
-        public IRemoteGroupService Service
+        public new IRemoteGroupService Service
         {
             get { return base.Service as IRemoteGroupService; }
         }

@@ -62,16 +62,16 @@ namespace QUAREFEN.Funkspiel.Client.Services
             this.Register();
         }
 
-        public event EventHandler<QUAREFEN.Core.EventArgs<string>> NewMessage;
+        public event EventHandler<EventArgs<string>> NewMessage;
 
         public void Inform(string message)
         {
             // The event is raised on the thread that delivered the server callback, from a copy, so
             // a handler removed meanwhile on another thread leaves no null behind.
-            EventHandler<QUAREFEN.Core.EventArgs<string>> newMessage = this.NewMessage;
+            EventHandler<EventArgs<string>> newMessage = this.NewMessage;
             if (newMessage != null)
             {
-                newMessage(this, new QUAREFEN.Core.EventArgs<string>(message));
+                newMessage(this, new EventArgs<string>(message));
             }
         }
     }

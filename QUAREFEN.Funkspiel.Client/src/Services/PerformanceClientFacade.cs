@@ -140,22 +140,22 @@ namespace QUAREFEN.Funkspiel.Client.Services
 
     public void Close()
     {
-      ((ICommunicationObject)this.channel).Close();
+      this.channel.Close();
     }
 
     public void Close(TimeSpan timeout)
     {
-      ((ICommunicationObject)this.channel).Close(timeout);
+      this.channel.Close(timeout);
     }
 
     public IAsyncResult BeginClose(AsyncCallback callback, object state)
     {
-      return ((ICommunicationObject)this.channel).BeginClose(callback, state);
+      return this.channel.BeginClose(callback, state);
     }
 
     public IAsyncResult BeginClose(TimeSpan timeout, AsyncCallback callback, object state)
     {
-      return ((ICommunicationObject)this.channel).BeginClose(timeout, callback, state);
+      return this.channel.BeginClose(timeout, callback, state);
     }
 
     public void EndClose(IAsyncResult result)
@@ -165,22 +165,22 @@ namespace QUAREFEN.Funkspiel.Client.Services
 
     public void Open()
     {
-      ((ICommunicationObject)this.channel).Open();
+      this.channel.Open();
     }
 
     public void Open(TimeSpan timeout)
     {
-      ((ICommunicationObject)this.channel).Open(timeout);
+      this.channel.Open(timeout);
     }
 
     public IAsyncResult BeginOpen(AsyncCallback callback, object state)
     {
-      return ((ICommunicationObject)this.channel).BeginOpen(callback, state);
+      return this.channel.BeginOpen(callback, state);
     }
 
     public IAsyncResult BeginOpen(TimeSpan timeout, AsyncCallback callback, object state)
     {
-      return ((ICommunicationObject)this.channel).BeginOpen(timeout, callback, state);
+      return this.channel.BeginOpen(timeout, callback, state);
     }
 
     public void EndOpen(IAsyncResult result)
@@ -370,8 +370,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
 
     public object GetList(GenericServiceType type)
     {
-      // The cast to object lets the generic Trace infer one return type for the lambda.
-      return this.Trace("GetList " + type.ToString(), () => (object)this.service.GetList(type));
+      return this.Trace("GetList " + type.ToString(), () => this.service.GetList(type));
     }
 
     public bool Save(IList items, GenericServiceType type)

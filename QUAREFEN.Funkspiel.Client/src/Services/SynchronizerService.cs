@@ -283,11 +283,9 @@ namespace QUAREFEN.Funkspiel.Client.Services
         /// <param name="fileName">Name of the file.</param>
         public void Upload(string fileName)
         {
-            string tmpFileName = fileName;
-
             ExecuteSafeAsync(delegate
             {
-                BeginUpload(tmpFileName);
+                BeginUpload(fileName);
             }, -1, true);
         }
 
