@@ -55,7 +55,7 @@ namespace QUAREFEN.Funkspiel.Client.Configuration
         private static XmlDocument LoadConfiguration()
         {
             var configuration = new XmlDocument();
-            string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + "server.config";
+            string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\server.config";
             // A missing file leaves an empty document, so every lookup returns its empty default.
             if (File.Exists(location))
             {

@@ -396,7 +396,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
     }
     #endregion
 
-    #region IGroupService
+    #region IRemoteGroupService
     public void RemoveUser(IList<User> userList, int groupId)
     {
       this.Trace(nameof(IRemoteGroupService.RemoveUser), () => this.service.RemoveUser(userList, groupId));
@@ -432,7 +432,7 @@ namespace QUAREFEN.Funkspiel.Client.Services
     }
     #endregion
 
-    #region IActivationService
+    #region IRemoteActivationService
     public bool CheckActivation(string id)
     {
       return this.Trace(nameof(IRemoteActivationService.CheckActivation), () => this.service.CheckActivation(id));
